@@ -30,9 +30,8 @@ namespace FluidGeometry
 			get {return yRadius;}
 			set 
             {
-                // Values above the half-size limit are stored as 100, which is the top of the
-                // percent range, rather than as the limit itself.
-                if (value > Scene.Size.Height / 2 - MoverDiameterActual / 2)
+                // Values are clamped to the range 1 to 100, matching the PathSetting bounds.
+                if (value > 100f)
                     yRadius = 100f;
                 else if (value < 1f)
                     yRadius = 1f;
@@ -48,9 +47,8 @@ namespace FluidGeometry
 			get {return xRadius;}
 			set 
             {
-                // Values above the half-width limit are stored as 100, which is the top of the
-                // percent range, rather than as the limit itself.
-                if (value > Scene.Size.Width / 2 - MoverDiameterActual / 2)
+                // Values are clamped to the range 1 to 100, matching the PathSetting bounds.
+                if (value > 100f)
                     xRadius = 100f;
                 else if (value < 1f)
                     xRadius = 1f;
@@ -59,6 +57,14 @@ namespace FluidGeometry
             }
 		}
 		
+		public override void Initialize()
+		{
+			ptCenter	= PointF.Empty + AvailableHalfSize;
+
+			AddLapPoints(ptCenter, xRadius, yRadius, 1);
+			SetMoverPositions();
+		}
+
 		public override MovementInfo GetMovementInfo(MovementInfo prevInfo)
 		{
             // calculate the movement point the algorithm wants

@@ -43,6 +43,15 @@ namespace FluidGeometry
 		VerySlow	= 4
 	}
 
+	/// <summary>  The default number of movers of the paths whose PathInfo names them.  </summary>
+	public sealed class PathFlags
+	{
+		public const int	Ellipse		= 32;
+		public const int	Infinity	= 24;
+
+		private PathFlags()	{	}
+	}
+
 	public enum RotationSpeed
 	{
 		VeryFast	= 0,

@@ -56,6 +56,14 @@ namespace FluidGeometry
             }
 		}
 
+		public override void Initialize()
+		{
+			ptCenter	= PointF.Empty + AvailableHalfSize;
+
+			AddLapPoints(ptCenter, xWidth, yHeight, 2);
+			SetMoverPositions();
+		}
+
         /// <summary>
         /// Computes and returns the *next* point the mover travels to in this movement cycle.
         /// </summary>

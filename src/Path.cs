@@ -249,7 +249,7 @@ namespace FluidGeometry
         {
             get
             {
-                if (SpeedOfMovers == DefaultableMoverSpeed.UseScene)
+                if (SpeedOfMovers == DefaultableMoverSpeed.Default)
                     return this.Scene.SpeedOfMovers;
                 else
                     return (MoverSpeed) (speedOfMovers - 1);  // one less, because DefaultableMoverSpeed is one more
@@ -553,13 +553,46 @@ namespace FluidGeometry
             for (int i = 0; i < Movers.Count; i ++)
             {
                 // mathematically calculate equal spacing between movers by using the 
-                // available point array sizes as a metric
-                int idx = (int)Math.Round((double)this.PointFs.Count / Movers.Count * i);
+                // available point array sizes as a metric; with fewer points than movers
+                // the last index may round up past the end, and wraps to the first point
+                int idx = (int)Math.Round((double)this.PointFs.Count / Movers.Count * i) % this.PointFs.Count;
                 
                 Movers[i].SetInitialMovementInfo( 
                     new MovementInfo(PointFs[idx], idx));
             }
         }
+
+		/// <summary>
+		/// Half the scene's size less half the mover diameter: how far the top-left of a mover
+		/// can travel either side of the scene's centre, and so also where that centre lies.
+		/// </summary>
+		protected SizeF AvailableHalfSize
+		{
+			get
+			{
+				return ( new SizeF((Scene.Size.Width - MoverDiameterActual) / 2f,
+				                   (Scene.Size.Height - MoverDiameterActual) / 2f) );
+			}
+		}
+
+		/// <summary>
+		/// Adds one lap of MaxMovers points around ptCenter, reaching the given percents of the
+		/// available half width and height.  A vertical frequency of 1 gives an ellipse, 2 a
+		/// figure eight lying on its side.
+		/// </summary>
+		protected void AddLapPoints(PointF ptCenter, float xPercent, float yPercent, int yFrequency)
+		{
+			SizeF available = AvailableHalfSize;
+
+			for ( int index = 0; index < MaxMovers; index++ )
+			{
+				double angle = 2d * Math.PI * index / MaxMovers;
+
+				PointFs.Add(new PointF(
+					ptCenter.X + (float)(Math.Cos(angle) * available.Width * xPercent / 100d),
+					ptCenter.Y + (float)(Math.Sin(yFrequency * angle) * available.Height * yPercent / 100d)));
+			}
+		}
 
 		protected virtual PointF TranslatePointAwayFromOrigin(PointF pt)
 		{

@@ -220,6 +220,7 @@ namespace FluidGeometry
 			this.pnlScene.Resize += new System.EventHandler(this.pnlScene_Resize);
 			this.pnlScene.Click += new System.EventHandler(this.pnlScene_Click);
 			this.pnlScene.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pnlScene_MouseMove);
+			this.pnlScene.Paint += new System.Windows.Forms.PaintEventHandler(this.SceneForm_Paint);
 			// 
 			// SceneForm
 			// 
@@ -334,6 +335,24 @@ namespace FluidGeometry
                     }
                 }
                 return new Rectangle(origin, size);
+            }
+        }
+
+        // switches between the window and full screen, keeping the window's bounds
+        // in prevBounds to return to
+        private void ToggleWindowState()
+        {
+            if (prevBounds == Rectangle.Empty)
+            {
+                prevBounds = this.Bounds;
+                this.FormBorderStyle = FormBorderStyle.None;
+                this.Bounds = FullScreenBounds;
+            }
+            else
+            {
+                this.FormBorderStyle = FormBorderStyle.Sizable;
+                this.Bounds = prevBounds;
+                prevBounds = Rectangle.Empty;
             }
         }
 

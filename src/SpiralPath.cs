@@ -67,6 +67,32 @@ namespace FluidGeometry
 
 		public SpiralPath(Scene scene): base(scene) {	}
 
+		public override void Initialize()
+		{
+			// each full turn out from the centre adds the radius percentages of the scene's
+			// available half width and height
+			SizeF	available	= AvailableHalfSize;
+
+			ptCenter	= PointF.Empty + available;
+			xRadius		= available.Width * xRadiusPercentage / 100f;
+			yRadius		= available.Height * yRadiusPercentage / 100f;
+
+			for ( int index = 0; index < Path.MaxMovers; index++ )
+			{
+				float	angle	= index * angleIncrement;
+				float	turns	= angle / (2f * (float)Math.PI);
+				PointF	pt		= new PointF((float)Math.Cos(angle) * xRadius * turns, (float)Math.Sin(angle) * yRadius * turns);
+
+				// the spiral ends where it would leave the scene; its centre is always kept
+				if ( ( index > 0 ) && ( ( Math.Abs(pt.X) > available.Width ) || ( Math.Abs(pt.Y) > available.Height ) ) )
+					break;
+
+				this.PointFs.Add(new PointF(ptCenter.X + pt.X, ptCenter.Y + pt.Y));
+			}
+
+			SetMoverPositions();
+		}
+
 		public override MovementInfo GetMovementInfo(MovementInfo prevInfo)
 		{
 			MovementInfo	info							= base.GetMovementInfo(prevInfo);

@@ -553,8 +553,8 @@ namespace FluidGeometry
             for (int i = 0; i < Movers.Count; i ++)
             {
                 // mathematically calculate equal spacing between movers by using the 
-                // available point array sizes as a metric; with fewer points than movers
-                // the last index may round up past the end, and wraps to the first point
+                // available point array sizes as a metric; an index that rounds up past
+                // the last point, where there are fewer points than movers, wraps to the first
                 int idx = (int)Math.Round((double)this.PointFs.Count / Movers.Count * i) % this.PointFs.Count;
                 
                 Movers[i].SetInitialMovementInfo( 

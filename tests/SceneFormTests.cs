@@ -84,8 +84,7 @@ namespace FluidGeometry.Tests
 			Scene[] scenes = Field<Scene[]>(form, "scenes");
 			PumpUntil(() => scenes[0].IsActive);
 			Assert.False(scenes[1].IsActive);
-			Assert.Equal(0, form.Left);
-			Assert.Equal(Screen.PrimaryScreen.Bounds.Height, form.Height);
+			Assert.Equal(Screen.PrimaryScreen.Bounds, form.Bounds);
 
 			form.Press(Keys.Space);
 			Assert.True(form.IsDisposed);

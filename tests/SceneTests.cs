@@ -106,20 +106,21 @@ namespace FluidGeometry.Tests
 		[Fact]
 		public void MotionStartsPausesResumesAndStopsOnlyOnAHost()
 		{
-			Scene scene = new Scene(new TestHost(100, 100));
+			using ( Scene scene = new Scene(new TestHost(100, 100)) )
+			{
+				scene.Start();
+				Assert.True(scene.IsActive);
+				scene.Pause();
+				Assert.False(scene.IsActive);
+				scene.Resume();
+				Assert.True(scene.IsActive);
+				scene.Stop(true);
+				Assert.False(scene.IsActive);
 
-			scene.Start();
-			Assert.True(scene.IsActive);
-			scene.Pause();
-			Assert.False(scene.IsActive);
-			scene.Resume();
-			Assert.True(scene.IsActive);
-			scene.Stop(true);
-			Assert.False(scene.IsActive);
-
-			scene.DetachHost();
-			Assert.Throws<InvalidOperationException>(() => scene.Start());
-			Assert.Throws<InvalidOperationException>(() => scene.Resume());
+				scene.DetachHost();
+				Assert.Throws<InvalidOperationException>(() => scene.Start());
+				Assert.Throws<InvalidOperationException>(() => scene.Resume());
+			}
 		}
 
 		[Fact]

@@ -11,14 +11,14 @@ namespace FluidGeometry.Tests
 	/// <summary>  A scene host of a known size that paints on a bitmap.  </summary>
 	internal sealed class TestHost : ISceneHost
 	{
-		private readonly Size size;
-		private readonly Graphics graphics;
+		// one surface for all hosts, held for the whole run: a Graphics must not outlive
+		// its Bitmap, as the finalizer may otherwise free them in either order
+		private static readonly Bitmap		surface		= new Bitmap(400, 400);
+		private static readonly Graphics	graphics	= Graphics.FromImage(surface);
 
-		public TestHost(int width, int height)
-		{
-			size		= new Size(width, height);
-			graphics	= Graphics.FromImage(new Bitmap(width, height));
-		}
+		private readonly Size size;
+
+		public TestHost(int width, int height)	{	size = new Size(width, height);	}
 
 		public Graphics SceneGraphics	{	get {	return ( graphics );	}	}
 		public Size Size				{	get {	return ( size );	}	}

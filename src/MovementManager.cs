@@ -18,6 +18,7 @@ namespace FluidGeometry
 
 		public void Start() {
 			if ( IsActive )	return;
+			Stop();	// a paused timer is released before its replacement
 			timer = new System.Windows.Forms.Timer();
 			timer.Tick += new EventHandler(OnTimerTick);
 			timer.Interval = 1;
@@ -100,7 +101,7 @@ namespace FluidGeometry
 					needsToMove = ( tickCount % 10 == 0 );
 					break;
 				default:
-					Debug.Fail("Unrecognized MoverSpeed value: " + this.Scene.SpeedOfMovers.ToString());
+					Debug.Fail("Unrecognized MoverSpeed value: " + path.SpeedOfMoversActual.ToString());
 					break;
 			}
 

@@ -340,7 +340,7 @@ namespace FluidGeometry
             // collection, but due to speed there may be cases when some movers are
             // ahead of their neighbors on the path, so draw in an order that 
             // allows them to draw behind their counterparts that have not gotten there yet  
-            int idxMin = this.Movers.Count - 1;
+            int idxMin = Math.Max(this.Movers.Count - 1, 0);
             int idxPointMin = PointFs.Count - 1;
             
             for (int j = 0; j < Movers.Count; j ++)
@@ -607,8 +607,8 @@ namespace FluidGeometry
 		protected virtual PointF TranslatePointTowardsOrigin(PointF pt)
 		{
 			PointF ptF = new PointF(
-				pt.X - Scene.Size.Width / 2f + MoverDiameterActual / 2, 
-				pt.Y - Scene.Size.Height / 2f + MoverDiameterActual / 2);
+				pt.X - Scene.Size.Width / 2f + MoverDiameterActual / 2f, 
+				pt.Y - Scene.Size.Height / 2f + MoverDiameterActual / 2f);
 			return ptF;
 		}
 

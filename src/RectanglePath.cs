@@ -104,7 +104,7 @@ namespace FluidGeometry
 						break;
 
 					case MovementState.BottomToLeft:	// going from bottom right corner to bottom left corner
-						if ( currentX < 0 )		// no more x axis movement
+						if ( (currentX - increment) < 0 )	// no more x axis movement
 						{
 							state = MovementState.LeftToTop;
 							goto case MovementState.LeftToTop;

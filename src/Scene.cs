@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 
@@ -85,7 +88,7 @@ namespace FluidGeometry
 
 			try
 			{
-				scene = new BinaryFormatter().Deserialize(stream) as Scene;
+				scene = new BinaryFormatter() { Binder = new SceneBinder() }.Deserialize(stream) as Scene;
 
 				foreach ( Path path in scene.Paths )
 					path.Visible = pathsAreVisible;
@@ -190,11 +193,16 @@ namespace FluidGeometry
 					scene.Pause();
 
 
-				// serialize the scene    
-				new BinaryFormatter().Serialize(stream, scene);
-
-				if ( wasActive )
-					scene.Resume();	
+				// serialize the scene, resuming its motion whether or not that succeeds
+				try
+				{
+					new BinaryFormatter().Serialize(stream, scene);
+				}
+				finally
+				{
+					if ( wasActive )
+						scene.Resume();	
+				}
 
 				successful			= true;
 			}
@@ -411,6 +419,27 @@ namespace FluidGeometry
 			}
 		}
 
+		#endregion
+		#region Loading
+		/// <summary>  Lets a scene file name only the types that a saved Scene holds: this program's
+		///   own, and the list, bitmap, colour and point that they keep.  Any other type is refused
+		///   before it is built.  </summary>
+		private sealed class SceneBinder: SerializationBinder
+		{
+			private static readonly Type[] savedFrameworkTypes = { typeof(ArrayList), typeof(Bitmap), typeof(Color), typeof(PointF) };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				if ( new AssemblyName(assemblyName).Name == typeof(Scene).Assembly.GetName().Name )
+					return ( typeof(Scene).Assembly.GetType(typeName, true) );
+
+				foreach ( Type type in savedFrameworkTypes )
+					if ( type.FullName == typeName )
+						return ( type );
+
+				throw ( new SerializationException("A saved Scene cannot hold the type " + typeName + ".") );
+			}
+		}
 		#endregion
 	}
 }

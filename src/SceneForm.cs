@@ -310,8 +310,9 @@ namespace FluidGeometry
                 Point origin = Point.Empty;
                 Size size = Size.Empty;
 
-                // The screensaver spans every monitor side by side: widths are summed and the
-                // tallest height is used, e.g. screens of 1920x1080 and 1280x1024 give 3200x1080.
+                // The screensaver spans every monitor side by side from the leftmost and topmost
+                // screen edge: widths are summed and the tallest height is used, e.g. screens of
+                // 1920x1080 and 1280x1024 give 3200x1080.
                 if (isScreenSaver)
                 {
                     // for window states of FullScreen, calculate bounds of the 
@@ -319,6 +320,8 @@ namespace FluidGeometry
                     // edge is occurring
                     foreach (Screen screen in Screen.AllScreens)
                     {
+                        origin.X = Math.Min(origin.X, screen.Bounds.X);
+                        origin.Y = Math.Min(origin.Y, screen.Bounds.Y);
                         size.Width = size.Width + screen.Bounds.Width;
                         size.Height = Math.Max(size.Height, screen.Bounds.Height);
                     }

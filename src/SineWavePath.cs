@@ -21,7 +21,7 @@ namespace FluidGeometry
 		private float	centered		= 0;	// 0 = locate center of wave at y axis, 90 = locate top of wave at y axis
 
 		private readonly float	percentHeightOffset;	// percent that is shown = (sin(45) - sin(30))
-		private readonly int	heightOffset;			// vertical offset of wave start = (waveHeight * percentHeightOffset) / 2;
+		private int				heightOffset;			// vertical offset of wave start = (waveHeight * percentHeightOffset) / 2;
 
 		protected	float			oscillationFactor;				// amount of height change per movement, 0 = none.
 		[NonSerialized]
@@ -95,6 +95,7 @@ namespace FluidGeometry
 				if ( value < 0 )	value = 0;
 
 				waveHeight = value;
+				heightOffset = (int) Math.Round( waveHeight * percentHeightOffset * 0.5f );
 			}
 		}
 

@@ -42,6 +42,17 @@ namespace FluidGeometry.Tests
 		}
 
 		[Fact]
+		public void APathWithoutMoversMovesAndDraws()
+		{
+			EllipsePath ellipse = new EllipsePath(new Scene(new TestHost(400, 300)));
+			ellipse.Scene.Paths.Add(ellipse);
+
+			ellipse.Move();
+			Assert.True(ellipse.IsInitialized);
+			ellipse.Draw();
+		}
+
+		[Fact]
 		public void EllipseRadiiAreClampedToTheirPercentRange()
 		{
 			EllipsePath ellipse = new EllipsePath(new Scene(new TestHost(400, 300)));

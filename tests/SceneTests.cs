@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace FluidGeometry.Tests
@@ -101,6 +103,16 @@ namespace FluidGeometry.Tests
 		public void LoadOfAMissingFileThrows()
 		{
 			Assert.Throws<ArgumentException>(() => Scene.Load(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "no such scene"), true));
+		}
+
+		[Fact]
+		public void LoadRefusesAFileHoldingAnyOtherType()
+		{
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize(stream, new Version(1, 0));
+			stream.Position = 0;
+
+			Assert.Throws<SerializationException>(() => Scene.Load(stream, true));
 		}
 
 		[Fact]

@@ -31,7 +31,7 @@ namespace FluidGeometry
 				if ( value > 100 )	value = 100;
 				if ( value < 1 )	value = 1;
 
-				percentOfWidth = ((float)value / 100f);
+				percentOfWidth = (value / 100f);
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace FluidGeometry
 				if ( value > 100 )	value = 100;
 				if ( value < 1 )	value = 1;
 
-				percentOfHeight = ((float)value / 100f);
+				percentOfHeight = (value / 100f);
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace FluidGeometry
 			width	= ( int ) (this.Scene.Size.Width * (PercentOfWidth / 100f));
 			height	= ( int ) (this.Scene.Size.Height * (PercentOfHeight / 100f));
 
-			int		max				= 500;
+			int		max				= Path.MaxMovers;
 			double	increment		= Convert.ToDouble((width * 2) + (height * 2)) / max;
 			double	currentX		= 0;
 			double	currentY		= 0;

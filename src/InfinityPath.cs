@@ -75,12 +75,12 @@ namespace FluidGeometry
 			MovementInfo infoT = base.GetMovementInfo(prevInfo);
 
             // translate the point towards the origin for use in rotation calculations
-            PointF translatedEllipsePoint = TranslatePointTowardsOrigin(infoT.Location);
+            PointF translatedPoint = TranslatePointTowardsOrigin(infoT.Location);
 
             // rotate the point by the rotationAngle
-            PointF newTranslatedEllipsePoint = RotatePoint(translatedEllipsePoint, rotationAngle);
+            PointF newTranslatedPoint = RotatePoint(translatedPoint, rotationAngle);
 
-            PointF dilatedPoint = DilatePoint(newTranslatedEllipsePoint);
+            PointF dilatedPoint = DilatePoint(newTranslatedPoint);
 
             // translate the new point out of the zero origin back into the scene's canvas
             PointF ptF = this.TranslatePointAwayFromOrigin(dilatedPoint);

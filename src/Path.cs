@@ -283,16 +283,12 @@ namespace FluidGeometry
                 }
 
                 // create a bitmap copy of the image provided
-                bool fNull = (value == null);
                 // The caller's bitmap is cloned, so this path owns and disposes its own copy. Its
                 // top-left pixel colour is then made transparent.
-                Bitmap bmp = fNull ? null : value.Clone() as Bitmap;
-                if (fNull)
-                    bmpMoverInternal = bmp;
-                else
+                if (value != null)
                 {
-                    bmpMoverExternal = bmp;
-                    Path.MakeBackgroundTransparent(bmp);
+                    bmpMoverExternal = value.Clone() as Bitmap;
+                    Path.MakeBackgroundTransparent(bmpMoverExternal);
                 }
 
             }
@@ -504,11 +500,10 @@ namespace FluidGeometry
 
             // rotate the point to the next position by subtracting the
             // rotationAngle from the original angle
-            double newTheta = angle;
-            newTheta = newTheta - rotationAngle;
+            double newTheta = angle - rotationAngle;
 
             // distance of the original point from the origin
-            double xPrime = Math.Sqrt(Math.Pow(origPointF.X, 2) + Math.Pow(origPointF.Y, 2));
+            double distance = Math.Sqrt(Math.Pow(origPointF.X, 2) + Math.Pow(origPointF.Y, 2));
 
             double newX;
             double newY;
@@ -516,13 +511,13 @@ namespace FluidGeometry
             // if the x value of the point is negative, deal with it accordingly
             if (origPointF.X < 0)
             {
-                newX = Math.Cos(Path.DegToRad((float)newTheta)) * xPrime * -1;
-                newY = Math.Sin(Path.DegToRad((float)newTheta)) * xPrime * -1;
+                newX = Math.Cos(Path.DegToRad((float)newTheta)) * distance * -1;
+                newY = Math.Sin(Path.DegToRad((float)newTheta)) * distance * -1;
             }
             else
             {
-                newX = Math.Cos(Path.DegToRad((float)newTheta)) * xPrime;
-                newY = Math.Sin(Path.DegToRad((float)newTheta)) * xPrime;
+                newX = Math.Cos(Path.DegToRad((float)newTheta)) * distance;
+                newY = Math.Sin(Path.DegToRad((float)newTheta)) * distance;
             }
 
             // calculate the new Point with the new X and Y calculated from the
